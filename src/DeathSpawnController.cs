@@ -75,6 +75,15 @@ public class DeathSpawnController : MonoBehaviour
             {
                 Destroy(script);
             }
+
+            // Every IResetable in the level returns to its start state for the new character.
+            foreach (MonoBehaviour script in FindObjectsOfType(typeof(MonoBehaviour)))
+            {
+                if (script is IResetable)
+                {
+                    (script as IResetable).Reset();
+                }
+            }
         }
     }
 

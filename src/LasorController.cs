@@ -34,6 +34,7 @@ public class LasorController : MonoBehaviour, IInteractable, IResetable {
             // use hit to kill player
             if (hit && hit.collider.CompareTag("Player")) {
                 Debug.Log("Kill Player");
+                hit.collider.gameObject.GetComponent<DeathSpawnController>().KillPlayer();
             }
         } else {
             beam.transform.localScale = Vector3.zero;

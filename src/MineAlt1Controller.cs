@@ -56,10 +56,11 @@ public class MineAlt1Controller : MonoBehaviour, IInteractable, IResetable {
     }
 
     void OnTriggerStay2D(Collider2D collider) {
-        // Once the mine has exploded, a player inside the trigger is only logged, not killed.
+        // Once the mine has exploded, a player inside the trigger is killed.
         if (kill) {
             if (collider.CompareTag("Player")) {
                 Debug.Log("Kill Player");
+                collider.GetComponent<DeathSpawnController>().KillPlayer();
             }
         }
     }
