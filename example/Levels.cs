@@ -17,7 +17,7 @@ public static class Levels {
     }
 
     static void Menu() {
-        Add<AudioController>(Camera());
+        Camera();
         GameObject background = Make("Background", 0, 0);
         background.AddComponent<Image>().sprite = new Sprite("MenuScreen");
         GameObject menu = Make("Menu", 0, 0, background);
@@ -30,9 +30,7 @@ public static class Levels {
     }
 
     static void Game() {
-        GameObject camera = Camera();
-        Add<AudioController>(camera);
-        Add<PlayBackgroundMusic>(camera, "BackgroundMusic", Clip("LevelMusic"));
+        Add<PlayBackgroundMusic>(Camera(), "BackgroundMusic", Clip("LevelMusic"));
         Make("SlowBar", 0, 0).AddComponent<Image>();
         Text bio = Make("CharacterText", 0, 0, Make("CharacterPopUp", 0, 0)).AddComponent<Text>();
         Text finishText = Make("FinishText", 0, 0).AddComponent<Text>();
@@ -123,13 +121,10 @@ public static class Levels {
         character.AddComponent<Rigidbody2D>().drag = 3;
         Box(character, 0.1f, 0.1f);
         character.AddComponent<Animator>().AddEvent("Die", "SpawnNewCharacter", 1);
-        string data = Path.Combine(System.AppContext.BaseDirectory, "Data");
-        Add<CharacterRandomiser>(character, "UICharacterDescription", bio,
-            "BoysFileLocation", new TextAsset(File.ReadAllText(Path.Combine(data, "Boys.txt"))),
-            "GirlsFileLocation", new TextAsset(File.ReadAllText(Path.Combine(data, "Girls.txt"))),
-            "LastFileLocation", new TextAsset(File.ReadAllText(Path.Combine(data, "Last.txt"))),
-            "OriginFileLocation", new TextAsset(File.ReadAllText(Path.Combine(data, "Origin.txt"))),
-            "BloodFileLocation", new TextAsset(File.ReadAllText(Path.Combine(data, "Blood.txt"))));
+        TextAsset List(string file) => new TextAsset(File.ReadAllText(Path.Combine(System.AppContext.BaseDirectory, "Data", file)));
+        Add<CharacterRandomiser>(character, "UICharacterDescription", bio, "BoysFileLocation", List("Boys.txt"),
+            "GirlsFileLocation", List("Girls.txt"), "LastFileLocation", List("Last.txt"),
+            "OriginFileLocation", List("Origin.txt"), "BloodFileLocation", List("Blood.txt"));
         character.AddComponent<CharacterMovementController>();
         CharacterInteractionController interaction = character.AddComponent<CharacterInteractionController>();
         foreach (var (side, x, y) in new[] { ("Left", -0.1f, 0f), ("Right", 0.1f, 0f), ("Top", 0f, 0.1f), ("Bottom", 0f, -0.1f) }) {
@@ -178,6 +173,7 @@ public static class Levels {
     static GameObject Camera() {
         GameObject camera = Make("Main Camera", 0, 0, null, "MainCamera");
         camera.AddComponent<Camera>();
+        camera.AddComponent<AudioController>();
         return camera;
     }
 

@@ -29,10 +29,6 @@ namespace UnityEngine {
 
         public static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
 
-        public static Vector3 Cross(Vector3 a, Vector3 b) {
-            return new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
-        }
-
         public static Vector3 Lerp(Vector3 a, Vector3 b, float t) {
             t = Math.Clamp(t, 0f, 1f);
             return a + (b - a) * t;
@@ -47,18 +43,6 @@ namespace UnityEngine {
         public Quaternion(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
 
         public static Quaternion identity { get { return new Quaternion(0, 0, 0, 1); } }
-
-        /// <summary>
-        /// Turns a vector by this rotation; a rotation of all zeros counts as none.
-        /// </summary>
-        public Vector3 Rotate(Vector3 v) {
-            if (x == 0 && y == 0 && z == 0) {
-                return v;
-            }
-            Vector3 q = new Vector3(x, y, z);
-            Vector3 t = Vector3.Cross(q, v) * 2;
-            return v + t * w + Vector3.Cross(q, t);
-        }
     }
 
     public struct Color {

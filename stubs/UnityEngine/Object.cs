@@ -37,7 +37,8 @@ namespace UnityEngine {
 
         /// <summary>
         /// Copies the original's whole hierarchy into the level, as the engine does for a prefab or a
-        /// scene object: references inside the hierarchy point at the copy's counterparts.
+        /// scene object: references inside the hierarchy point at the copy's counterparts. Nothing
+        /// turns an object, so the rotation is not kept.
         /// </summary>
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) {
             GameObject source = original as GameObject ?? ((Component)original).gameObject;
@@ -48,7 +49,6 @@ namespace UnityEngine {
                 CopyFields(pair.Key, pair.Value, map);
             }
             copy.transform.position = position;
-            copy.transform.rotation = rotation;
             foreach (Component c in map.Values.OfType<Component>().ToList()) {
                 Engine.Send(c, "Awake");
             }
@@ -208,7 +208,6 @@ namespace UnityEngine {
     public class Transform : Component {
         Vector3 localPosition;
         public Vector3 localScale = new Vector3(1, 1, 1);
-        public Quaternion rotation = Quaternion.identity;
 
         [NonSerialized]
         Transform parentField;
@@ -249,8 +248,11 @@ namespace UnityEngine {
             }
         }
 
+        /// <summary>
+        /// Nothing in the game turns an object, so a direction stays as it is.
+        /// </summary>
         public Vector3 TransformDirection(Vector3 direction) {
-            return rotation.Rotate(direction);
+            return direction;
         }
     }
 }
