@@ -45,7 +45,7 @@ public class AudioController : MonoBehaviour {
 	/// </summary>
 	void Update(){
 		int count = 0;
-		for(int i = 0; i < effectSource.Count; i++) {
+		for(int i = 0; i - count < effectSource.Count; i++) {
 			// Each removal shifts later items down one slot, so count is subtracted from i to keep
 			// pointing at the next unchecked source.
 			if(!effectSource[i - count].isPlaying) {

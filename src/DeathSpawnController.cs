@@ -102,9 +102,9 @@ public class DeathSpawnController : MonoBehaviour
             isPlayerAlive = false;
             Debug.Log("Player death");
             DeathAnimator.SetTrigger("Die");
-            // Removes the 3D BoxCollider and Rigidbody components.
-            Destroy(GetComponent<BoxCollider>());
-            Destroy(GetComponent<Rigidbody>());
+            // Removes the body's collider and rigidbody, so the corpse no longer collides or moves.
+            Destroy(GetComponent<BoxCollider2D>());
+            Destroy(GetComponent<Rigidbody2D>());
             Destroy(GetComponent<CharacterMovementController>());
             Destroy(GetComponent<CharacterInteractionController>());
 

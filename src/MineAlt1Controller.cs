@@ -134,10 +134,11 @@ public class MineAlt1Controller : MonoBehaviour, IInteractable, IResetable {
     }
 
     /// <summary>
-    /// Reset only makes the mine visible and collidable again, and its flags and timers are left as
-    /// they are.
+    /// Reset makes the mine visible and collidable again, and a mine that exploded no longer kills;
+    /// the timers are left as they are.
     /// </summary>
     public void Reset() {
+        kill = false;
         gameObject.GetComponent<SpriteRenderer>().enabled = true;
         var colliders = gameObject.GetComponents<Collider2D>();
         foreach (Collider2D collider in colliders) {

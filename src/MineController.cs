@@ -138,18 +138,18 @@ public class MineController : MonoBehaviour, IInteractable, IResetable {
 
     /// <summary>
     /// Interacting on green disarms the mine and disables its colliders so it can no longer be
-    /// triggered. On red, the boom animation plays, but kill is not set and no sound plays.
+    /// triggered. On red, the mine explodes as when its timer runs out.
     /// </summary>
     public void Interact() {
         if (safe) {
-            animator.SetTrigger("disarm");
+            Disarm();
             kill = false;
             var colliders = gameObject.GetComponents<Collider2D>();
             foreach (Collider2D collider in colliders) {
                 collider.enabled = false;
             }
         } else {
-            animator.SetTrigger("boom");
+            Boom();
         }
     }
 
@@ -168,9 +168,10 @@ public class MineController : MonoBehaviour, IInteractable, IResetable {
     }
 
     /// <summary>
-    /// Reset restores only visibility and collision.
+    /// Reset restores visibility and collision, and a mine that exploded no longer kills.
     /// </summary>
     public void Reset() {
+        kill = false;
         gameObject.GetComponent<SpriteRenderer>().enabled = true;
         var colliders = gameObject.GetComponents<Collider2D>();
         foreach (Collider2D collider in colliders) {

@@ -166,9 +166,11 @@ public class JobTests {
             Level.Character.GetComponent<Rigidbody2D>().velocity = new Vector2(1, 1);
             Level.Character.transform.position = new Vector3(x, y, 0);
             Assert.Contains("Player death", Level.Play("wait 1"));
+            Vector3 fell = Level.Character.transform.position;
+            Level.Play("wait 30");
+            Assert.Equal(fell, Level.Character.transform.position);
             if (hazard == "Trapdoor") {
                 Assert.Contains("[anim] Trapdoor: Kill", Level.Printed);
-                Assert.Equal(0f, Level.Character.GetComponent<Rigidbody2D>().velocity.x);
             }
         }
     }
@@ -184,6 +186,10 @@ public class JobTests {
         Assert.Contains("[anim] Mine: boom", printed);
         Assert.Contains("[sound] Boom", printed);
         Assert.Contains("Player death", printed);
+
+        Level.Play("wait 90");
+        Level.Put(28.8f, 3);
+        Assert.DoesNotContain("Player death", Level.Play("wait 2"));
     }
 
     [Fact]
@@ -194,6 +200,10 @@ public class JobTests {
         string printed = Level.Play("wait 250");
         Assert.Contains("[anim] MineAlt: boom", printed);
         Assert.Contains("Player death", printed);
+
+        Level.Play("wait 90");
+        Level.Put(28.8f, -3);
+        Assert.DoesNotContain("Player death", Level.Play("wait 2"));
     }
 
     [Fact]

@@ -63,7 +63,7 @@ public class RuleTests {
     }
 
     [Fact]
-    public void InteractingOnGreenDisarmsTheMineAndOnRedPlaysItsBoomAlone() {
+    public void InteractingOnGreenDisarmsTheMineAndOnRedBlowsItUp() {
         string printed = InteractOn("Green");
         Assert.Contains("[anim] Mine: disarm", printed);
         Assert.All(Level.Find("Mine").GetComponents<Collider2D>(), c => Assert.False(c.enabled));
@@ -71,8 +71,8 @@ public class RuleTests {
 
         printed = InteractOn("Red");
         Assert.StartsWith("[anim] Mine: boom", printed);
-        Assert.DoesNotContain("[sound] Boom", printed);
-        Assert.DoesNotContain("Player death", printed);
+        Assert.Contains("[sound] Boom", printed);
+        Assert.Contains("Player death", printed);
     }
 
     [Fact]

@@ -61,12 +61,6 @@ namespace UnityEngine {
         public Collider2D collider;
     }
 
-    /// <summary>
-    /// The engine's 3D components: only their types exist, and nothing in the game holds one.
-    /// </summary>
-    public class BoxCollider : Component { }
-    public class Rigidbody : Component { }
-
     public struct RaycastHit2D {
         public Collider2D collider;
         public float distance;
