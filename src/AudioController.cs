@@ -49,9 +49,9 @@ public class AudioController : MonoBehaviour {
 			// Each removal shifts later items down one slot, so count is subtracted from i to keep
 			// pointing at the next unchecked source.
 			if(!effectSource[i - count].isPlaying) {
-				AudioSource temp = effectSource[i - count];
-				effectSource.Remove(temp);
-				Destroy(temp);
+				AudioSource finishedSource = effectSource[i - count];
+				effectSource.Remove(finishedSource);
+				Destroy(finishedSource);
 				count++;
 			}
 		}

@@ -9,8 +9,8 @@ public class BasicIndicatorScripts : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		// Only the parent's RGB is kept; alpha is forced to 0.
-		Color temp = GetComponentInParent<Renderer>().material.color;
-		renderer.material.color = new Color(temp.r, temp.g, temp.b, 0f);
+		Color parentColour = GetComponentInParent<Renderer>().material.color;
+		renderer.material.color = new Color(parentColour.r, parentColour.g, parentColour.b, 0f);
 	}
 	
 	// Update is called once per frame

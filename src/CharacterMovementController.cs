@@ -144,7 +144,7 @@ public class CharacterMovementController : MonoBehaviour
         
             // Finds the SlowBar by name every frame, and it must exist in the scene.
             sloImage = GameObject.Find("SlowBar").GetComponent<Image>();
-            sloImage.GetComponent<Image>().fillAmount = (sloMoCurrentTime / sloMoStartTime);
+            sloImage.fillAmount = (sloMoCurrentTime / sloMoStartTime);
         
 
     }

@@ -168,14 +168,12 @@ public class NewCharacter
         sizeMod = UnityEngine.Random.Range(0.9f, 1.5f);
         speedMod = UnityEngine.Random.Range(0.84f, 1.15f);
 
-        string message = string.Format("Character generated: {0}, {1}, {2}, {3}, {4}, {5}", first, last, gender, age, origin, blood);
-        Debug.Log(message);
+        Debug.Log(string.Format("Character generated: {0}, {1}, {2}, {3}, {4}, {5}", first, last, gender, age, origin, blood));
     }
 
     public string GetCharacter()
     {
-        string Character = last + ", " + first + Environment.NewLine + Environment.NewLine + "Gender:   " + gender + Environment.NewLine + "Age:   " + age + Environment.NewLine + "Origin:   " + origin + Environment.NewLine + "Blood:   " + blood;
-        return Character;
+        return last + ", " + first + Environment.NewLine + Environment.NewLine + "Gender:   " + gender + Environment.NewLine + "Age:   " + age + Environment.NewLine + "Origin:   " + origin + Environment.NewLine + "Blood:   " + blood;
     }
 
     public float GetSizeMod()

@@ -27,9 +27,8 @@ public class LasorController : MonoBehaviour, IInteractable, IResetable {
             RaycastHit2D hit = Physics2D.Raycast(emmisionPoint.position, shotAngle);
             shotDistance = hit.distance;
 
-            // Create a new vector to set is as the beam scale to the new distance
-            Vector3 temp = new Vector3(0.05f, hit.distance * distanceScaleMultiplier - distanceScaleTweak, 1);
-            beam.transform.localScale = temp;
+            // Set the beam scale to the new distance
+            beam.transform.localScale = new Vector3(0.05f, hit.distance * distanceScaleMultiplier - distanceScaleTweak, 1);
 
             // use hit to kill player
             if (hit && hit.collider.CompareTag("Player")) {
