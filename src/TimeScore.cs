@@ -21,7 +21,7 @@ public class TimeScore : MonoBehaviour
         // Time counts from Start and never stops, even after finished is set.
         mCurrentTime += Time.deltaTime;
 
-        // The first 4 characters ("00:0") are dropped. For example, 75.5 s is shown as "1:15.500",
+        // The first 4 characters ("00:0") are dropped. For example, 75.5 s is shown as "1:15.50",
         // and a whole 75 s gets ".00" appended to give "1:15.00".
         string editString = TimeSpan.FromSeconds(mCurrentTime).ToString(); // because TimeSpan shows more than our magic columns
         if (editString.Length > 8)
