@@ -7,9 +7,9 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// One test for each job of the game, played from the example's levels.
+/// One test for each thing a player does in the game, played from the example's levels.
 /// </summary>
-public class JobTests {
+public class GameplayTests {
 
     static (float speed, float size) Mods() {
         Match m = Regex.Match(Level.Printed, @"Speed Mod: ([\d.]+) \|\| Size Mod: ([\d.]+)");
